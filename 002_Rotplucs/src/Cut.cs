@@ -10,6 +10,7 @@ namespace Rotplucs
     {
         static List<int> wierzcholkiDoUsuniecia;
         static Wielokat WielokatGlowny; // do przeciętej bryły
+        static Plaszczyzna granica; // płaszczyzna cięcia przesunięta o włos na stronę usuwaną
         static public PolyShape pS;
         
         static List<PunktNaKrawedzi> PodzieloneKrawedzie;
@@ -28,6 +29,9 @@ namespace Rotplucs
             // The cut plane goes through the given point and both clicks; vertices at negative
             // distance from it are removed.
             Plaszczyzna linea = new Plaszczyzna(point, firstClick, secondClick, Vector3.Zero);
+            // Vertices lying in the plane within a hair (a cap that an earlier cut along the same
+            // stroke left there) stay; the new points are still found on the plane itself.
+            granica = new Plaszczyzna(linea.Cross, linea.Point - linea.Cross * 0.01f);
             PodzieloneKrawedzie = new List<PunktNaKrawedzi>();
             List<int> trojkaty = new List<int>();
             wierzcholkiDoUsuniecia = new List<int>();
@@ -36,7 +40,7 @@ namespace Rotplucs
 
             for (int i = 0; i < pS.verticesCount();i++ )
             {
-                lenght = Geometry.OdlegloscPktDoPla(pS.VerticesPos(i), linea);
+                lenght = Geometry.OdlegloscPktDoPla(pS.VerticesPos(i), granica);
                 if(lenght < 0)
                 {
                     wierzcholkiDoUsuniecia.Add(i);
@@ -75,7 +79,7 @@ namespace Rotplucs
         {
             // Only a triangle with exactly one vertex on the other side of the plane is split; a
             // negative result skips it.
-            int pojedynczy = Geometry.ZnajdzWierzcholekPojedynczy(trojkat, pla);
+            int pojedynczy = Geometry.ZnajdzWierzcholekPojedynczy(trojkat, granica);
             if (pojedynczy >= 0)
             {
                 // The offsets 1 and 2 modulo 3 keep the triangle's vertex order, so p1, p2, p3

@@ -94,7 +94,7 @@ namespace Rotplucs
                 ps.AddIndices(-indicLista[i + 2].ToInt() - 1);
                 ps.AddIndices(indicLista[i + 1].ToInt());
                 ps.AddIndices(indicLista[i].ToInt());
-                ps.AddPolygons(i);
+                ps.AddPolygons(ps.GetNewPolygon());
             }
 
 
