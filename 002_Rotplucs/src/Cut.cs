@@ -172,7 +172,10 @@ namespace Rotplucs
         {
             Vector3 first = pS.VerticesPos(p1);
             Vector3 second = pS.VerticesPos(p2);
-            return (Geometry.WhereLineIntersectsSurface(first,second,pla));
+            Vector3 w = Geometry.WhereLineIntersectsSurface(first,second,pla);
+            // A kept vertex within the hair behind the plane puts the crossing off the edge, past
+            // that vertex; granica always crosses the edge.
+            return Vector3.Dot(w - first, w - second) > 0 ? Geometry.WhereLineIntersectsSurface(first, second, granica) : w;
         }
     }
 }
