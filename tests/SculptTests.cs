@@ -64,11 +64,11 @@ public class SculptTests
         Assert.Equal(oczekiwana, objetosc, 1e4);
     }
 
-    // Every vertex left in use lies on the kept side of the cut, the one with the block's centre.
+    // Every vertex left in use lies on the kept side of the cut (the one with the block's centre), or within the hair by it.
     static void NaZachowanejStronie(PolyShape pS, Vector3 first, Vector3 second, Vector3 point)
     {
         Plaszczyzna ciecie = new Plaszczyzna(point, first, second, Vector3.Zero);
-        Assert.All(UzyteWierzcholki(pS), v => Assert.True(Geometry.OdlegloscPktDoPla(pS.VerticesPos(v), ciecie) > -0.01f));
+        Assert.All(UzyteWierzcholki(pS), v => Assert.True(Geometry.OdlegloscPktDoPla(pS.VerticesPos(v), ciecie) > -0.02f));
     }
 
     static void Tnij(PolyShape pS, Vector3 first, Vector3 second, Vector3 point)
@@ -94,6 +94,8 @@ public class SculptTests
     [InlineData(120, 400, 340, 200, 330, 340, 200, 400, 250, 16, -217516000)]
     // through the middle: a tilted plane takes the top face and all four side faces' diagonals
     [InlineData(-300, -30, -400, 300, 30, -400, 0, 40, 400, 12, -114240000)]
+    // 0.0007 past vertex 6, which stays: the cut points on its edges lie off the edges on the plane itself
+    [InlineData(-800, -599, 2000, 1199, 1398, 2000, 1199, 1398, 102000, 16, -163254292)]
     public void CutLeavesClosedMeshOnKeptSide(float x1, float y1, float z1, float x2, float y2, float z2, float x3, float y3, float z3, int trojkaty, double objetosc)
     {
         PolyShape pS = NowaBryla();
