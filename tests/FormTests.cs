@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Microsoft.Xna.Framework;
 using Rotplucs;
 using Rotplucs.Input;
 using Xunit;
@@ -38,6 +39,22 @@ public class FormTests
             panel.Controls.OfType<NumericUpDown>().Single().Value = 30;
             Assert.Equal(30, MyInput.ConeAngle);
         }
+    }
+
+    [Fact]
+    public void NewGivesTheStartingCubeAndResetTheStartingView()
+    {
+        PolyShape pS = new PolyShape(null, Constants.PolyShapeSize, Constants.PolyShapePos);
+        pS.LoadCube();
+        pS.CutSurface(new Vector3(0, 700, 0), new Vector3(0, 0, 700), new Vector3(700, 0, 0));
+        MyInput.isNew = true;
+        OtherInput.Update(pS);
+        Assert.Equal(new[] { 12, 8, 6 }, new[] { pS.TrianglesCount, pS.VerticesCount, pS.PolygonCount });
+
+        CameraInput.cameraPos.Z -= 500;
+        MyInput.isReset = true;
+        MyInput.Update();
+        Assert.Equal(Constants.StartingCameraPos, CameraInput.cameraPos);
     }
 
     [Fact]
