@@ -158,7 +158,7 @@ namespace Microsoft.Xna.Framework
         public bool PreferMultiSampling { get; set; }
         public int PreferredBackBufferWidth { get; set; } = 800;
         public int PreferredBackBufferHeight { get; set; } = 480;
-        public bool IsFullScreen { get; private set; }
+        bool _fullScreen;
         public event EventHandler<PreparingDeviceSettingsEventArgs> PreparingDeviceSettings;
 
         public GraphicsDeviceManager(Game game)
@@ -194,8 +194,8 @@ namespace Microsoft.Xna.Framework
         {
             var form = Control.FromHandle(GraphicsDevice.PresentationParameters.DeviceWindowHandle)?.FindForm();
             if (form == null) return;
-            IsFullScreen = !IsFullScreen;
-            if (IsFullScreen)
+            _fullScreen = !_fullScreen;
+            if (_fullScreen)
             {
                 _border = form.FormBorderStyle;
                 _bounds = form.Bounds;

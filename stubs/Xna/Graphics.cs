@@ -147,21 +147,17 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class VertexBuffer : GraphicsResource
     {
-        public int VertexCount { get; }
         public VertexBuffer(GraphicsDevice graphicsDevice, VertexDeclaration vertexDeclaration, int vertexCount, BufferUsage usage)
         {
             GraphicsDevice = graphicsDevice;
-            VertexCount = vertexCount;
         }
     }
 
     public class IndexBuffer : GraphicsResource
     {
-        public int IndexCount { get; }
         public IndexBuffer(GraphicsDevice graphicsDevice, IndexElementSize indexElementSize, int indexCount, BufferUsage usage)
         {
             GraphicsDevice = graphicsDevice;
-            IndexCount = indexCount;
         }
     }
 

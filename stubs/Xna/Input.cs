@@ -59,23 +59,15 @@ namespace Microsoft.Xna.Framework.Input
     {
         public int X { get; }
         public int Y { get; }
-        public int ScrollWheelValue { get; }
         public ButtonState LeftButton { get; }
-        public ButtonState MiddleButton { get; }
         public ButtonState RightButton { get; }
-        public ButtonState XButton1 { get; }
-        public ButtonState XButton2 { get; }
 
         public MouseState(int x, int y, int scrollWheel, ButtonState leftButton, ButtonState middleButton, ButtonState rightButton, ButtonState xButton1, ButtonState xButton2)
         {
             X = x;
             Y = y;
-            ScrollWheelValue = scrollWheel;
             LeftButton = leftButton;
-            MiddleButton = middleButton;
             RightButton = rightButton;
-            XButton1 = xButton1;
-            XButton2 = xButton2;
         }
     }
 }
