@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.Xna.Framework;
 using Rotplucs;
@@ -9,6 +10,45 @@ using Xunit;
 
 public class FormTests
 {
+    [DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr name);
+    [DllImport("libX11")] static extern byte XKeysymToKeycode(IntPtr display, IntPtr keysym);
+    [DllImport("libX11")] static extern int XFlush(IntPtr display);
+    [DllImport("libXtst.so.6")] static extern int XTestFakeKeyEvent(IntPtr display, uint keycode, bool isPress, IntPtr delay);
+    [DllImport("libXtst.so.6")] static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, IntPtr delay);
+    [DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr display, uint button, bool isPress, IntPtr delay);
+
+    // A click and keys (X keysyms) go through the X server as a user's do, and the form takes them.
+    static void Klik(IntPtr display, Control c)
+    {
+        System.Drawing.Point p = c.PointToScreen(new System.Drawing.Point(c.Width / 2, c.Height / 2));
+        XTestFakeMotionEvent(display, -1, p.X, p.Y, IntPtr.Zero);
+        XTestFakeButtonEvent(display, 1, true, IntPtr.Zero);
+        XTestFakeButtonEvent(display, 1, false, IntPtr.Zero);
+        Odbierz(display);
+    }
+
+    static void Klawisze(IntPtr display, params int[] keysyms)
+    {
+        foreach (int k in keysyms)
+        {
+            byte kod = XKeysymToKeycode(display, (IntPtr)k);
+            XTestFakeKeyEvent(display, kod, true, IntPtr.Zero);
+            XTestFakeKeyEvent(display, kod, false, IntPtr.Zero);
+        }
+        Odbierz(display);
+    }
+
+    static void Odbierz(IntPtr display)
+    {
+        XFlush(display);
+        // A message loop, as the game runs on the form, takes them for a moment.
+        ApplicationContext petla = new ApplicationContext();
+        Timer zegar = new Timer { Interval = 300 };
+        zegar.Tick += delegate { zegar.Dispose(); petla.ExitThread(); };
+        zegar.Start();
+        Application.Run(petla);
+    }
+
     [Fact]
     public void ButtonsSetTheirFlagsAndTheAngleReachesTheCone()
     {
@@ -38,6 +78,30 @@ public class FormTests
             }
             panel.Controls.OfType<NumericUpDown>().Single().Value = 30;
             Assert.Equal(30, MyInput.ConeAngle);
+        }
+    }
+
+    [Fact]
+    public void GameKeysClickNoFocusedButtonAndTypedDigitsSetTheAngle()
+    {
+        using (RotplucsForm form = new RotplucsForm())
+        {
+            form.Show();
+            Control panel = form.Controls.OfType<FlowLayoutPanel>().Single();
+            NumericUpDown kat = panel.Controls.OfType<NumericUpDown>().Single();
+            Button nowy = panel.Controls.OfType<Button>().Single(b => b.Text == "Nowy");
+            IntPtr display = XOpenDisplay(IntPtr.Zero);
+            // The angle box has had the focus, then Nowy was clicked; space and Enter don't click it again.
+            Klik(display, kat);
+            Klik(display, nowy);
+            Assert.True(MyInput.IsNewPolyShape());
+            Klawisze(display, 0x20, 0xff0d);
+            Assert.False(MyInput.IsNewPolyShape());
+            // 2, 0, Tab typed into the box over its selected text
+            Klik(display, kat);
+            kat.Select(0, kat.Text.Length);
+            Klawisze(display, 0x32, 0x30, 0xff09);
+            Assert.Equal(20, MyInput.ConeAngle);
         }
     }
 

@@ -18,10 +18,6 @@ namespace Rotplucs
         {
             Text = "Rotplucs";
             ClientSize = new Size(1100, 800);
-            // Keys go to the game, not to the focused button or the angle box.
-            KeyPreview = true;
-            KeyDown += delegate(object sender, KeyEventArgs e) { e.SuppressKeyPress = true; };
-
             FlowLayoutPanel przyciski = new FlowLayoutPanel { Dock = DockStyle.Right, Width = 130, FlowDirection = FlowDirection.TopDown };
             przyciski.Controls.Add(Przycisk("Cofnij", delegate { MyInput.isCofnij = true; }));
             przyciski.Controls.Add(Przycisk("Powtórz", delegate { MyInput.isPowtorz = true; }));
@@ -46,6 +42,25 @@ namespace Rotplucs
             UstawRozmiar();
 
             Error.Init(this);
+        }
+
+        //Klawisze czytane przez gre: Backspace, Enter, spacja, strzalki, Home, End i litery
+        private static bool KlawiszGry(Keys k)
+        {
+            return k == Keys.Back || k == Keys.Enter || k == Keys.Space || (k >= Keys.End && k <= Keys.Down) || (k >= Keys.A && k <= Keys.Z);
+        }
+
+        // A game key goes to the game only, whichever control has the focus: its press is taken
+        // here, before a focused button or the angle box sees it.
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            return KlawiszGry(keyData & Keys.KeyCode) || base.ProcessCmdKey(ref msg, keyData);
+        }
+
+        // Its release too (WM_KEYUP), on which a focused button clicks for Space.
+        protected override bool ProcessKeyPreview(ref Message m)
+        {
+            return (m.Msg == 0x101 && KlawiszGry((Keys)(int)m.WParam)) || base.ProcessKeyPreview(ref m);
         }
 
         //Uchwyt powierzchni, na ktorej rysuje gra
