@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using FBX;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -84,6 +85,8 @@ namespace Tests
             Assert.Equal("Current(\"Take 001\"){}", Drzewo(reader.Takes.Childs.Take(1)));
             Assert.Equal(new[] { "\"Model::Bone1\"", "\"Model::Bone2\"" }, reader.Takes.Take.Kosci.Select(k => k.Attributes[0].ToString()));
             Assert.Equal(Drzewo(reader.Nodes), Drzewo(Przepisz(reader).Nodes));
+            // Tab indents are read as the spaces are.
+            Assert.Equal(Drzewo(reader.Nodes), Drzewo(Wczytaj(Regex.Replace(Plik, "(?m)^ +", m => new string('\t', m.Length / 2))).Nodes));
         }
 
         [Fact]

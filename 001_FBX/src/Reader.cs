@@ -23,8 +23,14 @@ namespace FBX
         public void Open()
         {
             _tr = new StreamReader(_path);
-            ParseElement(Nodes);
-            _tr.Close();
+            try
+            {
+                ParseElement(Nodes);
+            }
+            finally
+            {
+                _tr.Close();
+            }
         }
 
         private void ParseElement(List<FBXNode> nodes)
@@ -42,7 +48,9 @@ namespace FBX
             if (line[0] == ';') return true;
             if (line[0] == '}') return false;
             int i = 0;
-            while (line[i] != ':') i++;
+            while (i < line.Length && line[i] != ':') i++;
+            // A line with no colon holds no node and is skipped.
+            if (i == line.Length) return true;
 
             string token = line.Substring(0, i);
             line = line.Remove(0, i + 1);
@@ -58,10 +66,10 @@ namespace FBX
                 while (true)
                 {
                     // Values can continue on following lines; they are joined while the next line
-                    // begins with a comma or this one ends with one.
+                    // begins with a comma or this one ends with one, up to the end of the file.
                     char tmp = (char)_tr.Peek();
-                    if (tmp == ' ') _tr.Read();
-                    else if (tmp == ',' || line[line.Length - 1] == ',')
+                    if (tmp == ' ' || tmp == '\t') _tr.Read();
+                    else if (_tr.Peek() >= 0 && (tmp == ',' || line.EndsWith(",")))
                         line += _tr.ReadLine();
                     else 
                         break;
@@ -89,9 +97,9 @@ namespace FBX
             do
             {
                 i++;
-                // Returns null when the line is empty or all spaces, which callers treat as blank.
+                // Returns null when the line holds only spaces and tabs, which callers treat as blank.
                 if (i == line.Length) return null;
-            } while (line[i] == ' ');
+            } while (line[i] == ' ' || line[i] == '\t');
             return line.Remove(0, i);
         }
         public NodeTakes Takes

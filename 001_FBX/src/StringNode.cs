@@ -41,8 +41,7 @@ namespace FBX
 
         public int ToInt()
         {
-            // Parses with the current culture, unlike the double conversions.
-            return int.Parse(_attr);
+            return int.Parse(_attr, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -51,7 +50,7 @@ namespace FBX
         public int ToIntZGwiazdka()
         {
             string tmp = _attr.Remove(0, 1);
-            int iTmp = int.Parse(tmp);
+            int iTmp = int.Parse(tmp, CultureInfo.InvariantCulture);
             return iTmp;
         }
     }
