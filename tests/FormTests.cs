@@ -116,9 +116,12 @@ public class FormTests
         Assert.Equal(new[] { 12, 8, 6 }, new[] { pS.TrianglesCount, pS.VerticesCount, pS.PolygonCount });
 
         CameraInput.cameraPos.Z -= 500;
+        // a turn started with the arrows stops with the reset
+        CameraInput.cameraRot.X -= 0.05f;
         MyInput.isReset = true;
         MyInput.Update();
         Assert.Equal(Constants.StartingCameraPos, CameraInput.cameraPos);
+        Assert.Equal(Matrix.Identity, CameraInput.worldDifineByCamera);
     }
 
     [Fact]

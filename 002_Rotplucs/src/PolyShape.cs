@@ -159,6 +159,9 @@ namespace Rotplucs
                 Error.NoVertices();
                 return;
             }
+            // The previous buffers are released before the new ones replace them.
+            _verticesBuffer?.Dispose();
+            _indicesBuffer?.Dispose();
             _verticesBuffer = new VertexBuffer(_gd, VertexPositionNormalTexture.VertexDeclaration, VB.Length, BufferUsage.WriteOnly);
             _verticesBuffer.SetData(VB);
             // Sixteen-bit indices limit the expanded buffer to 65536 entries, which is 21845
@@ -217,9 +220,8 @@ namespace Rotplucs
             foreach (var pass in _simpleColorEffect.CurrentTechnique.Passes)
             {
                 pass.Apply();
-                // numVertices is vertices.Count, but the bound buffer holds indices.Count
-                // vertices, one per index.
-                _gd.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0,vertices.Count, 0, indices.Count / 3);
+                // numVertices is indices.Count, as the bound buffer holds one vertex per index.
+                _gd.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0,indices.Count, 0, indices.Count / 3);
             }
         }
 

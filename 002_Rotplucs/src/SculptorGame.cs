@@ -39,11 +39,11 @@ namespace Rotplucs
         //Update programu
         protected override void Update(GameTime gameTime)
         {
-            // Input and shape edits run before base.Update so that the same frame's state gets
-            // drawn.
+            // base.Update polls the input first, so the shape edits use this frame's input and the
+            // same frame's state gets drawn.
+            base.Update(gameTime);
             OtherInput.Update(PolyShape);
             LineCone.Update(MyInput.Get3DPos(), MyInput.Get3DRot());
-            base.Update(gameTime);
         }
 
         //Rysowanie w programie

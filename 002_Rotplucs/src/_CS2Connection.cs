@@ -29,7 +29,11 @@ namespace Rotplucs
                 }
             }
 
-            if (joystick == null) return false;
+            if (joystick == null)
+            {
+                directInput.Dispose();
+                return false;
+            }
 
             joystick.Acquire();
 

@@ -86,9 +86,9 @@ public _MicroScribe(IntPtr intPtr){
             if (ArmConnect(0, 0) == ARM_SUCCESS)
             {
                 isConnected = true;
-                // Background updates are requested for 3DOF only. Orientation reads below still
-                // ask the driver for a unit vector.
-                ArmSetBckgUpdate(ARM_3DOF);
+                // Background updates are requested for 6DOF, position and orientation, which the
+                // reads below ask the driver for.
+                ArmSetBckgUpdate(ARM_6DOF);
                 // The returned message id is kept in a static field, so a second instance
                 // overwrites it.
                 armMsgVal = RegisterWindowMessage(ARM_MESSAGE);

@@ -15,8 +15,13 @@ namespace SlimDX.DirectInput
         public Guid InstanceGuid;
     }
 
-    public class DirectInput
+    public class DirectInput : IDisposable
     {
+        // No native object stands behind this one, so there is nothing to release.
+        public void Dispose()
+        {
+        }
+
         public IList<DeviceInstance> GetDevices(DeviceClass deviceClass, DeviceEnumerationFlags flags)
         {
             return new List<DeviceInstance>();

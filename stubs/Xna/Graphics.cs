@@ -123,11 +123,12 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    public abstract class GraphicsResource
+    public abstract class GraphicsResource : IDisposable
     {
         internal Array Data;
         public GraphicsDevice GraphicsDevice { get; protected set; }
         public void SetData<T>(T[] data) where T : struct => Data = (T[])data.Clone();
+        public void Dispose() => Data = null;
     }
 
     public class VertexDeclaration { }

@@ -14,9 +14,10 @@ namespace Rotplucs.Input
         //Kamera w pozycji startowej
         public static void Reset()
         {
-            // cameraRot is not cleared, so any rotation speed built up by the keys continues after
-            // a view reset.
+            // cameraRot is cleared too, so the rotation speed built up by the keys stops with the
+            // reset.
             cameraPos = Constants.StartingCameraPos;
+            cameraRot = Vector3.Zero;
             worldDifineByCamera = Matrix.Identity;
         }
 
