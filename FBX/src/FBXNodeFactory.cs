@@ -18,7 +18,7 @@ namespace FBX
             {"Vertices", typeof(NodeLista)},
             {"PolygonVertexIndex", typeof(NodeLista)},
         };
-        private static readonly Dictionary<string, Type> AttribiuteDictionary = new Dictionary<string, Type>()
+        private static readonly Dictionary<string, Type> AttributeDictionary = new Dictionary<string, Type>()
         {
             {"\"Transform\"", typeof(NodeTransform)},
             {"\"T\"", typeof(NodeModification)},
@@ -38,8 +38,8 @@ namespace FBX
             Type type;
             if (TokenDictionary.ContainsKey(nodeName))
                 type = TokenDictionary[nodeName];
-            else if(AttribiuteDictionary.ContainsKey(attrName))
-                type = AttribiuteDictionary[attrName];
+            else if(AttributeDictionary.ContainsKey(attrName))
+                type = AttributeDictionary[attrName];
             else
                 type = typeof(FBXNode);
             // Every mapped type needs a public constructor taking a single string, or this throws

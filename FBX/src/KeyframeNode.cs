@@ -10,7 +10,7 @@ namespace FBX
     public class KeyframeNode
     {
         private long _time;
-        private Vector3 _trandlation;
+        private Vector3 _translation;
         private Vector3 _rotation;
         private Vector3 _scale;
         private readonly string _attr;
@@ -20,7 +20,7 @@ namespace FBX
             // Scales the frame number into file time units, e.g. frame 2 gives 6158154400; a long
             // avoids int overflow.
             _time = 3079077200L * time;
-            _trandlation = t;
+            _translation = t;
             _rotation = r;
             _scale = s;
             _attr = attr;
@@ -44,9 +44,9 @@ namespace FBX
             double value = 0;
             if (co == 'T')
             {
-                if (os == 'X') value = _trandlation.X;
-                else if (os == 'Y') value = _trandlation.Y;
-                else if (os == 'Z') value = _trandlation.Z;
+                if (os == 'X') value = _translation.X;
+                else if (os == 'Y') value = _translation.Y;
+                else if (os == 'Z') value = _translation.Z;
             }
             else if (co == 'R')
             {

@@ -35,7 +35,7 @@ namespace FBX
 
         private void ParseElement(List<FBXNode> nodes)
         {
-            while (ParseLine(_tr.ReadLine(), nodes)) { };
+            while (ParseLine(_tr.ReadLine(), nodes)) { }
         }
 
         private bool ParseLine(string line, List<FBXNode> nodes)
@@ -56,11 +56,11 @@ namespace FBX
             line = line.Remove(0, i + 1);
             // The last '{' marks a block; the text before it stays as attributes.
             int i2 = line.LastIndexOf('{');
-            bool nodeb = false;
+            bool isBlock = false;
             if (i2 >= 0)
             {
                 line = line.Remove(i2);
-                nodeb = true;
+                isBlock = true;
             }
             else
                 while (true)
@@ -84,7 +84,7 @@ namespace FBX
                 if (tmp != null)
                     nodes.Last().Attributes.Add(new StringNode(tmp));
             }
-            if (nodeb)
+            if (isBlock)
             {
                 // Children are read until the matching '}' returns false.
                 ParseElement(nodes.Last().Childs);

@@ -49,9 +49,7 @@ namespace FBX
         /// </summary>
         public int ToIntZGwiazdka()
         {
-            string tmp = _attr.Remove(0, 1);
-            int iTmp = int.Parse(tmp, CultureInfo.InvariantCulture);
-            return iTmp;
+            return int.Parse(_attr.Remove(0, 1), CultureInfo.InvariantCulture);
         }
     }
 }
