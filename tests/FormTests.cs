@@ -121,7 +121,7 @@ public class FormTests
         MyInput.isReset = true;
         MyInput.Update();
         Assert.Equal(Constants.StartingCameraPos, CameraInput.cameraPos);
-        Assert.Equal(Matrix.Identity, CameraInput.worldDifineByCamera);
+        Assert.Equal(Matrix.Identity, CameraInput.worldDefinedByCamera);
     }
 
     [Fact]

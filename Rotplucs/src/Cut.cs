@@ -35,13 +35,13 @@ namespace Rotplucs
             PodzieloneKrawedzie = new List<PunktNaKrawedzi>();
             List<int> trojkaty = new List<int>();
             wierzcholkiDoUsuniecia = new List<int>();
-            float lenght;
+            float length;
             int j;
 
             for (int i = 0; i < pS.verticesCount();i++ )
             {
-                lenght = Geometry.OdlegloscPktDoPla(pS.VerticesPos(i), granica);
-                if(lenght < 0)
+                length = Geometry.OdlegloscPktDoPla(pS.VerticesPos(i), granica);
+                if(length < 0)
                 {
                     wierzcholkiDoUsuniecia.Add(i);
                     // Scanning every triangle for each removed vertex takes time proportional to
@@ -65,7 +65,7 @@ namespace Rotplucs
             // their positions by index.
             foreach (int poly in wierzcholkiDoUsuniecia)
             {
-                Geometry.RemoveVertax(poly);
+                Geometry.RemoveVertex(poly);
             }
             Polygons.CreateAll(WielokatGlowny, WielokatyBoczne,pS);
         }
@@ -152,10 +152,10 @@ namespace Rotplucs
                 if (visibility)
                 {
                     Vector3 f = ZnajdzPunktNaProstej(pojedynczy, podwojny, p);
-                    result = Geometry.AddVertax(f);
+                    result = Geometry.AddVertex(f);
                 }
                 else
-                    result = pS.GetNewVirtualVeraxNumber();
+                    result = pS.GetNewVirtualVertexNumber();
                 PodzieloneKrawedzie.Add(new PunktNaKrawedzi(pojedynczy, podwojny, result));
             }
             else result = x.Point;

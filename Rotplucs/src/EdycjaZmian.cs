@@ -67,7 +67,7 @@ namespace Rotplucs
             if (dodanie)
                 Geometry.AddTriangleAt(t.NumerWielokata, t.P1, t.P2, t.P3, t.Pozycja);
             else
-                Geometry.RemoveTriagle(t.Pozycja, false);
+                Geometry.RemoveTriangle(t.Pozycja, false);
         }
     }
 }

@@ -14,11 +14,11 @@ namespace Rotplucs
             pS = polyShape;
         }
 
-        public static int AddVertax(Vector3 punkt)
+        public static int AddVertex(Vector3 punkt)
         {
             return pS.AddVertex(punkt);
         }
-        public static void RemoveVertax(int wierzcholek)
+        public static void RemoveVertex(int wierzcholek)
         {
 
             // After a removal the following triangles shift down by three indices, so i steps back
@@ -29,7 +29,7 @@ namespace Rotplucs
                 {
                     if (pS.GetIndices(i + j) == wierzcholek)
                     {
-                        RemoveTriagle(i, true);
+                        RemoveTriangle(i, true);
                         i -= 3; break;
                     }
                 }
@@ -61,16 +61,16 @@ namespace Rotplucs
         /// <param name="start">Numer pod ktorym rosznoszony jest rzeczony trojkat</param>
         public static void AddTriangleAt(int numerWielokata, int p1, int p2, int p3, int start)
         {
-            pS.InserIndices(start, p1);
-            pS.InserIndices(start + 1, p2);
-            pS.InserIndices(start + 2, p3);
+            pS.InsertIndices(start, p1);
+            pS.InsertIndices(start + 1, p2);
+            pS.InsertIndices(start + 2, p3);
 
             // Polygon numbers are stored one per triangle, so the index position divided by 3 is
             // the triangle slot.
             pS.InsertPolygons(start / 3, numerWielokata);
         }
 
-        public static void RemoveTriagle(int p, bool zapis = true)
+        public static void RemoveTriangle(int p, bool zapis = true)
         {
             if (zapis) EdycjaZmian.ZapiszUsuniecie(new Trojkat(pS.GetIndices(p), pS.GetIndices(p + 1), pS.GetIndices(p + 2), p, pS.GetPolygons(p / 3)));
             // Removes the highest index first so p and p + 1 still point at this triangle's

@@ -41,11 +41,11 @@ namespace Rotplucs
 
             // cone[4] becomes the click point and the four others the base corners; the rays and
             // the four side planes are all built from these indices.
-            klik = Geometry.AddVertax(cone[4]);
-            n1 = Geometry.AddVertax(cone[0]);
-            n2 = Geometry.AddVertax(cone[1]);
-            n3 = Geometry.AddVertax(cone[2]);
-            n4 = Geometry.AddVertax(cone[3]);
+            klik = Geometry.AddVertex(cone[4]);
+            n1 = Geometry.AddVertex(cone[0]);
+            n2 = Geometry.AddVertex(cone[1]);
+            n3 = Geometry.AddVertex(cone[2]);
+            n4 = Geometry.AddVertex(cone[3]);
 
             // od punktu kliknięcia do 4 pukntów na podstawie stożka
             Ray ray1 = RayTrace.Trace(pS.VerticesPos(klik), pS.VerticesPos(n1), klik, pS);
@@ -73,7 +73,7 @@ namespace Rotplucs
             trojkatyDoUsuniecia.Sort(delegate(int x, int y) { return y.CompareTo(x); });  // trójkąty sortujemy względem id stąd malejąco
             foreach(int usuwanko in trojkatyDoUsuniecia)
             {
-                Geometry.RemoveTriagle(usuwanko, true);
+                Geometry.RemoveTriangle(usuwanko, true);
             }
 
             // Aby usunąć wierzchołki na zewnątrz stożka, liczymy odległość od kolejnej ściany stożka
@@ -112,7 +112,7 @@ namespace Rotplucs
             // compares vertex indices in their current numbering.
             foreach (int usuwajka in do_usuniecia)
             {
-                Geometry.RemoveVertax(usuwajka);
+                Geometry.RemoveVertex(usuwajka);
             }
 
             // na koniec tworzenie wielokatów
@@ -136,8 +136,8 @@ namespace Rotplucs
                 // Scaling the side directions by 10000 makes a very large triangle, so the cone
                 // side crosses the whole model and not only the part inside the cone height.
                 Krawedzie = CreateAllPoints(new Trojkat(nowy,
-                        Geometry.AddVertax(pS.VerticesPos(nowy) + (pS.VerticesPos(nowyA) - pS.VerticesPos(nowy)) * 10000),
-                        Geometry.AddVertax(pS.VerticesPos(nowy) + (pS.VerticesPos(nowyB) - pS.VerticesPos(nowy)) * 10000)),
+                        Geometry.AddVertex(pS.VerticesPos(nowy) + (pS.VerticesPos(nowyA) - pS.VerticesPos(nowy)) * 10000),
+                        Geometry.AddVertex(pS.VerticesPos(nowy) + (pS.VerticesPos(nowyB) - pS.VerticesPos(nowy)) * 10000)),
                     rayA, rayB)
             };
         }
@@ -171,8 +171,8 @@ namespace Rotplucs
                 {
                    if (visibility)
                    {
-                       temp = Geometry.AddVertax(v);
-                   } else temp = pS.GetNewVirtualVeraxNumber();
+                       temp = Geometry.AddVertex(v);
+                   } else temp = pS.GetNewVirtualVertexNumber();
                     p = temp;
                     PodzieloneKrawedzie.Add(new PunktNaKrawedzi(p1, p2,p));
                 }
@@ -212,9 +212,9 @@ namespace Rotplucs
                 trianglePoints = new List<int>();
                 
                 // dodajemy punkty
-                DodajOdpowiedneiKrawedzie(pA, pB, trojkat, ref trianglePoints);
-                DodajOdpowiedneiKrawedzie(pB, pC, trojkat, ref trianglePoints);
-                DodajOdpowiedneiKrawedzie(pC, pA, trojkat, ref trianglePoints);
+                DodajOdpowiednieKrawedzie(pA, pB, trojkat, ref trianglePoints);
+                DodajOdpowiednieKrawedzie(pB, pC, trojkat, ref trianglePoints);
+                DodajOdpowiednieKrawedzie(pC, pA, trojkat, ref trianglePoints);
                 
                 // Two cut points inside the triangle give the new edge directly.
                 if (trianglePoints.Count == 2)
@@ -282,7 +282,7 @@ namespace Rotplucs
         /// <summary>
         /// Ta funkcja dodaje nowe lub stare punkty powstałe z pocięcia kilkerem
         /// </summary>
-        static void DodajOdpowiedneiKrawedzie(int pA, int pB, Trojkat trojkat,ref List<int> vertices)
+        static void DodajOdpowiednieKrawedzie(int pA, int pB, Trojkat trojkat,ref List<int> vertices)
         {
             // The edge is checked for a cut, and a cut edge is split at the cone surface with the
             // kept part added.

@@ -105,7 +105,7 @@ namespace Rotplucs
             {
                 // Every hit adds a new vertex, even if two triangles share the same intersection
                 // point.
-                int punkt = Geometry.AddVertax(RTT.PunktPrzeciecia);
+                int punkt = Geometry.AddVertex(RTT.PunktPrzeciecia);
                 // dodaję punkt na trójkącie do słownika
                 punktyNaTrojkatach.Add(RTT.NumerTrojkata, punkt);
                 // gdy muszę rotować to punkty definiują krawędź (startowy to wierzchołek istniejący)
@@ -305,9 +305,9 @@ namespace Rotplucs
             int MSdistance = 300;
 
             // A zero orientation from a failed read puts the tip exactly at the arm position.
-            Vector3 coneVertax = MSpos + MSrot * MSdistance;
+            Vector3 coneVertex = MSpos + MSrot * MSdistance;
 
-            Vector3[] verts = Geometry.CreateCone(coneVertax, MSrot, angle, Constants.ConeHeight - MSdistance);
+            Vector3[] verts = Geometry.CreateCone(coneVertex, MSrot, angle, Constants.ConeHeight - MSdistance);
             // output holds five entries, so CreateCone returning more than five vertices would
             // throw here.
             for (int i = 0; i < verts.Length; i++) output[i] = new VertexPositionNormalTexture(verts[i], Vector3.Zero, Vector2.Zero);

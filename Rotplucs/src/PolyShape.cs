@@ -141,7 +141,7 @@ namespace Rotplucs
           AddInvisible(k.P1, k.P2);
 	}
         //Zwraca numer nowego wirtualnego wierzchołka (umowna nazwa)
-        public int GetNewVirtualVeraxNumber()
+        public int GetNewVirtualVertexNumber()
         {
             // Virtual vertex numbers count down from −2 (the start is −1), so they never collide
             // with real indices of 0 or more.
@@ -326,7 +326,7 @@ namespace Rotplucs
     }
 
         //Wirzchołek p został dodany na miejsce start
-        internal void InserIndices(int start , int p)
+        internal void InsertIndices(int start , int p)
         {
             indices.Insert(start , (ushort)p);
         }

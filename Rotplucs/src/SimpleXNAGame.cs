@@ -135,7 +135,7 @@ namespace Rotplucs
             MyInput.Update();
 
             _view = Matrix.CreateLookAt(CameraInput.cameraPos, GetLookAt(), Vector3.Up);
-            _world = CameraInput.worldDifineByCamera;
+            _world = CameraInput.worldDefinedByCamera;
 
             base.Update(gameTime);
         }

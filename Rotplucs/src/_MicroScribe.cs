@@ -11,7 +11,7 @@ namespace Rotplucs
  /// </summary>
  public class _MicroScribe 
 { 
-#region Constants for messages recieved from the arm 
+#region Constants for messages received from the arm 
 const string ARM_MESSAGE = "MscribeUpdate"; 
 #endregion 
 #region Constants for return values of various functions 

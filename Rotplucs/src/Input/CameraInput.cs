@@ -9,7 +9,7 @@ namespace Rotplucs.Input
         public static Vector3 cameraPos, cameraRot;
 
         //Świat zdefiniowany przez kamere , przemnozona macierze obrotu z YawPitchRoll
-        public static Matrix worldDifineByCamera;
+        public static Matrix worldDefinedByCamera;
 
         //Kamera w pozycji startowej
         public static void Reset()
@@ -18,7 +18,7 @@ namespace Rotplucs.Input
             // reset.
             cameraPos = Constants.StartingCameraPos;
             cameraRot = Vector3.Zero;
-            worldDifineByCamera = Matrix.Identity;
+            worldDefinedByCamera = Matrix.Identity;
         }
 
         //Update widoku modelu
@@ -97,13 +97,13 @@ namespace Rotplucs.Input
             cameraPos -= MyInput._CS2.GetPositionOffset();
         }
 
-        //Aktualizuje zmienna worldDefineCamera (świat defniowany przez kamere)
+        //Aktualizuje zmienna worldDefinedByCamera (świat defniowany przez kamere)
         private static void UpdateWorld()
         {
             // The rotation is multiplied in every frame, so cameraRot acts as a per-frame angular
             // velocity. For example, holding Left adds 0.05 to X, and the turn speed keeps growing
             // while the key is held.
-            worldDifineByCamera *= Helper.CreateFromYawPitchRoll(cameraRot);
+            worldDefinedByCamera *= Helper.CreateFromYawPitchRoll(cameraRot);
         }
 
         //Korekta punktów pochodzących z projektu
@@ -115,7 +115,7 @@ namespace Rotplucs.Input
             // screen-plane points into model space so picks line up with the model.
             Vector3 x = new Vector3(cameraPos.X, cameraPos.Y, cameraPos.Z);
             x = x + mousePosition;
-            x = Vector3.Transform(x, Matrix.Invert(worldDifineByCamera));
+            x = Vector3.Transform(x, Matrix.Invert(worldDefinedByCamera));
 
             return x;
         }
@@ -125,7 +125,7 @@ namespace Rotplucs.Input
         {
             // This is the camera's forward axis (−Z) expressed in model coordinates, found through
             // the inverse of the accumulated rotation.
-            return Vector3.Transform(Vector3.Forward, Matrix.Invert(worldDifineByCamera));
+            return Vector3.Transform(Vector3.Forward, Matrix.Invert(worldDefinedByCamera));
         }
     }
 }

@@ -31,16 +31,16 @@ namespace Rotplucs.Input
             _Mouse = new MouseState(x, y, 0, left, 0, right,0,0);
         }
 
-        public static void Load(IntPtr windowHanlde)
+        public static void Load(IntPtr windowHandle)
         {
             _3Dx = new _3DxConnection();
             // A device that fails to start is set to null, and every later call checks for null
             // before using it.
-            if (!_3Dx.Start3Dx(windowHanlde)) _3Dx = null;
+            if (!_3Dx.Start3Dx(windowHandle)) _3Dx = null;
             _CS2 = new _CS2Connection();
             if (!_CS2.StartCS2()) _CS2 = null;
             _MS = new _MS_Connection();
-            if (!_MS.StartMS(windowHanlde)) _MS = null;
+            if (!_MS.StartMS(windowHandle)) _MS = null;
 
             CameraInput.Reset();
         }
@@ -114,7 +114,7 @@ namespace Rotplucs.Input
         }
         #endregion
         #region Hit
-        internal static bool IsCutingStart()
+        internal static bool IsCuttingStart()
         {
             // When the 3D mouse is present its buttons alone decide, and the ordinary mouse is
             // ignored.
@@ -125,7 +125,7 @@ namespace Rotplucs.Input
             }
             return _Mouse.LeftButton == ButtonState.Pressed;
         }
-        internal static bool IsHitingStart()
+        internal static bool IsHittingStart()
         {
             if (_MS != null)
             {

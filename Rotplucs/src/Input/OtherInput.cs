@@ -45,7 +45,7 @@ namespace Rotplucs.Input
             // from there.
             Camera = pos3d - MyInput.Get3DRot() * 100000;
 
-            if (MyInput.IsCutingStart()) // po wciœniêciu lewego przycku myszki
+            if (MyInput.IsCuttingStart()) // po wciœniêciu lewego przycku myszki
             {
                if(!leftButton) // je¿eli to jest rozpoczêcie 
                {
@@ -78,7 +78,7 @@ namespace Rotplucs.Input
                 }
             }
 
-            if (MyInput.IsHitingStart())
+            if (MyInput.IsHittingStart())
             {
                 if(!rightButton) rightButton = true;
             }
