@@ -28,10 +28,10 @@ namespace Rotplucs
             pS = polyShape;
             // The cut plane goes through the given point and both clicks; vertices at negative
             // distance from it are removed.
-            Plaszczyzna linea = new Plaszczyzna(point, firstClick, secondClick, Vector3.Zero);
+            Plaszczyzna plaszczyznaCiecia = new Plaszczyzna(point, firstClick, secondClick, Vector3.Zero);
             // Vertices lying in the plane within a hair (a cap that an earlier cut along the same
             // stroke left there) stay; the new points are still found on the plane itself.
-            granica = new Plaszczyzna(linea.Cross, linea.Point - linea.Cross * 0.01f);
+            granica = new Plaszczyzna(plaszczyznaCiecia.Cross, plaszczyznaCiecia.Point - plaszczyznaCiecia.Cross * 0.01f);
             PodzieloneKrawedzie = new List<PunktNaKrawedzi>();
             List<int> trojkaty = new List<int>();
             wierzcholkiDoUsuniecia = new List<int>();
@@ -56,16 +56,16 @@ namespace Rotplucs
                 }
             }
             WielokatyBoczne = new Dictionary<int, Wielokat>();
-            WielokatGlowny = new Wielokat(linea);
-            foreach(int poly in trojkaty)
+            WielokatGlowny = new Wielokat(plaszczyznaCiecia);
+            foreach(int trojkat in trojkaty)
             {
-                podzielTrojkat(poly, linea);
+                podzielTrojkat(trojkat, plaszczyznaCiecia);
             }
             // Vertices are removed only after all triangles are split, because the split reads
             // their positions by index.
-            foreach (int poly in wierzcholkiDoUsuniecia)
+            foreach (int wierzcholek in wierzcholkiDoUsuniecia)
             {
-                Geometry.RemoveVertex(poly);
+                Geometry.RemoveVertex(wierzcholek);
             }
             Polygons.CreateAll(WielokatGlowny, WielokatyBoczne,pS);
         }
@@ -84,13 +84,13 @@ namespace Rotplucs
             {
                 // The offsets 1 and 2 modulo 3 keep the triangle's vertex order, so p1, p2, p3
                 // keep its winding.
-                int odleglosc2 = trojkat + (pojedynczy + 1) % 3;
-                int odleglosc3 = trojkat + (pojedynczy + 2) % 3;
+                int indeks2 = trojkat + (pojedynczy + 1) % 3;
+                int indeks3 = trojkat + (pojedynczy + 2) % 3;
                 pojedynczy = trojkat + pojedynczy; // odpowiedni indeks w bufforze
 
                 int p1 = pS.Triangles(pojedynczy); // jeden wierzchołek nad płaszczyzną
-                int p2 = pS.Triangles(odleglosc2); // dwa pod płaszczyzną
-                int p3 = pS.Triangles(odleglosc3);
+                int p2 = pS.Triangles(indeks2); // dwa pod płaszczyzną
+                int p3 = pS.Triangles(indeks3);
 
                 bool isVisibleP1P2 = pS.IsVisibleEdge(p1, p2);
                 bool isVisibleP1P3 = pS.IsVisibleEdge(p1, p3);
@@ -106,10 +106,9 @@ namespace Rotplucs
                 if (!WielokatyBoczne.ContainsKey(numOfPolygon)) 
                     WielokatyBoczne[numOfPolygon] = new Wielokat(new Plaszczyzna(Geometry.Normalna(p1, p2, p3), pS.VerticesPos(p1))); // nowy wielokąt
                 WielokatyBoczne[numOfPolygon].Krawedzie.Add(new Krawedz(newP2, newP3));
-                bool a = IsWierzcholekDoUsuniecia(p1);
                 // When p1 is removed the side keeps p2, p3 and the two cut points; otherwise it
                 // keeps p1 and the two cut points.
-                if(a)
+                if(IsWierzcholekDoUsuniecia(p1))
                 {
                     if (isVisibleP1P2) WielokatyBoczne[numOfPolygon].Krawedzie.Add(new Krawedz(p2, newP2));
                     else pS.AddInvisible(p2, newP2);

@@ -85,13 +85,12 @@ namespace Rotplucs
         {
             // Parametric line through punkt2 with direction punkt1 - punkt2; t = 0 gives punkt2
             // and t = 1 gives punkt1.
-            Vector3 normalna = punkt1 - punkt2;
+            Vector3 kierunek = punkt1 - punkt2;
             // Zero when the line is parallel to the plane, making t infinite or NaN.
-            float wyznacznik = Vector3.Dot(normalna, p.Cross);
+            float wyznacznik = Vector3.Dot(kierunek, p.Cross);
             float t = (Vector3.Dot(p.Cross, p.Point) - Vector3.Dot(p.Cross, punkt2)) / wyznacznik;
 
-            Vector3 punktPrzeciecia = (normalna * t) + punkt2;
-            return punktPrzeciecia;
+            return (kierunek * t) + punkt2;
         }
         /// <summary>
         /// Na podstawie dwóch punktow oblicza czy przecinają wybęny trojkat 
@@ -275,16 +274,16 @@ namespace Rotplucs
             int length = (int)(wysokosc / Math.Tan((kat / 180.0) * Math.PI));
             // A vector perpendicular to the normal because its dot with the normal is zero; it is
             // zero, and Normalize yields NaN, when all normal components are equal.
-            Vector3 tmpVecky = new Vector3(normalna.Z - normalna.Y, normalna.X - normalna.Z, normalna.Y - normalna.X);
-            tmpVecky.Normalize();
+            Vector3 prostopadly = new Vector3(normalna.Z - normalna.Y, normalna.X - normalna.Z, normalna.Y - normalna.X);
+            prostopadly.Normalize();
 
-            Vector3 tmpInverse = -tmpVecky;
-            Vector3 kierunek1North = Vector3.Cross(normalna, tmpVecky);
-            Vector3 kierunek2East = Vector3.Cross(normalna, tmpInverse);
+            Vector3 przeciwny = -prostopadly;
+            Vector3 kierunek1North = Vector3.Cross(normalna, prostopadly);
+            Vector3 kierunek2East = Vector3.Cross(normalna, przeciwny);
 
             // Four base points at 90 degree steps around pos plus the apex along the normal; the
             // normal is assumed to be unit length.
-            return new Vector3[] { pos + tmpVecky * length, pos + tmpInverse * length, pos + kierunek1North * length, pos + kierunek2East * length, pos + normalna * wysokosc };
+            return new Vector3[] { pos + prostopadly * length, pos + przeciwny * length, pos + kierunek1North * length, pos + kierunek2East * length, pos + normalna * wysokosc };
         }
     }
 }

@@ -22,16 +22,15 @@ namespace Rotplucs
         }
         public static Vector3 ToVector(this Quaternion quat)
         {
-            // Quaternion components are used in the order X, Y, Z, W in place of W, X, Y, Z, so
-            // the variable names do not match their components.
-            double sqw = quat.X * quat.X;
-            double sqx = quat.Y * quat.Y;
-            double sqy = quat.Z * quat.Z;
+            // Quaternion components are used in the order X, Y, Z, W in place of W, X, Y, Z.
+            double sqx = quat.X * quat.X;
+            double sqy = quat.Y * quat.Y;
+            double sqz = quat.Z * quat.Z;
             return new Vector3()
             {
-                X = (float)Math.Atan2(2f * (quat.Z * quat.Y + quat.X * quat.W), 1 - 2 * (sqw + sqx)), // bank
+                X = (float)Math.Atan2(2f * (quat.Z * quat.Y + quat.X * quat.W), 1 - 2 * (sqx + sqy)), // bank
                 Y = (float)Math.Asin(-2f * (quat.X * quat.Z - quat.Y * quat.W)),        // pitch
-                Z = (float)Math.Atan2(2f * (quat.X * quat.Y + quat.Z * quat.W), 1 - 2 * (sqx + sqy)) // head
+                Z = (float)Math.Atan2(2f * (quat.X * quat.Y + quat.Z * quat.W), 1 - 2 * (sqy + sqz)) // head
             };
         }
         public static Quaternion DecomposeMatRot(this Matrix inMat )

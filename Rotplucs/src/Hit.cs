@@ -53,7 +53,7 @@ namespace Rotplucs
             Ray ray3 = RayTrace.Trace(pS.VerticesPos(klik), pS.VerticesPos(n3), klik, pS);
             Ray ray4 = RayTrace.Trace(pS.VerticesPos(klik), pS.VerticesPos(n4), klik, pS);
 
-            // These collections are filled by CreateAllPoints during the four ZrobCosWaznego
+            // These collections are filled by CreateAllPoints during the four UtworzScianeStozka
             // calls, so they must be reset before those calls.
             WielokatyBoczne = new Dictionary<int, Wielokat>();
             trojkatyDoUsuniecia = new List<int>();
@@ -62,10 +62,10 @@ namespace Rotplucs
             List<int> do_usuniecia = new List<int>();
 
             List<Wielokat> do_dodania = new List<Wielokat>();
-            do_dodania.Add(ZrobCosWaznego(klik, n1, n3, ray1, ray3));
-            do_dodania.Add(ZrobCosWaznego(klik, n3, n2, ray3, ray2));
-            do_dodania.Add(ZrobCosWaznego(klik, n2, n4, ray2, ray4));
-            do_dodania.Add(ZrobCosWaznego(klik, n4, n1, ray4, ray1));
+            do_dodania.Add(UtworzScianeStozka(klik, n1, n3, ray1, ray3));
+            do_dodania.Add(UtworzScianeStozka(klik, n3, n2, ray3, ray2));
+            do_dodania.Add(UtworzScianeStozka(klik, n2, n4, ray2, ray4));
+            do_dodania.Add(UtworzScianeStozka(klik, n4, n1, ray4, ray1));
 
 
             // Removing triangles from the highest index down keeps the lower indices still in the
@@ -127,7 +127,7 @@ namespace Rotplucs
         /// <param name="nowyB">Pozostałe punkty trójkąta</param>
         /// <param name="rayA">Promień powstały z punktu kliknięcia i aby wyznaczyć punkty na powstałym trójkącie i powstałej płaszczyźnie</param>
         /// <param name="rayB">Drugi promień</param>
-        static Wielokat ZrobCosWaznego(int nowy,int nowyA,int nowyB,Ray rayA,Ray rayB)
+        static Wielokat UtworzScianeStozka(int nowy,int nowyA,int nowyB,Ray rayA,Ray rayB)
         {
             // The plane of a cone side goes through the click point with the normal of the click
             // point and two base corners.
@@ -154,7 +154,7 @@ namespace Rotplucs
             // An edge is looked up in either direction, so the two triangles sharing it get the
             // same split point.
             PunktNaKrawedzi find = PodzieloneKrawedzie.Find(x => (x.V1) == p1 && x.V2 == p2 || x.V1 == p2 && x.V2 == p1);
-            int p,temp;
+            int p;
             Vector3 v;
             if (find == null)
             {
@@ -171,9 +171,8 @@ namespace Rotplucs
                 {
                    if (visibility)
                    {
-                       temp = Geometry.AddVertex(v);
-                   } else temp = pS.GetNewVirtualVertexNumber();
-                    p = temp;
+                       p = Geometry.AddVertex(v);
+                   } else p = pS.GetNewVirtualVertexNumber();
                     PodzieloneKrawedzie.Add(new PunktNaKrawedzi(p1, p2,p));
                 }
                 else p = -1;
@@ -287,16 +286,16 @@ namespace Rotplucs
             // The edge is checked for a cut, and a cut edge is split at the cone surface with the
             // kept part added.
             bool isVisible = pS.IsVisibleEdge(pA, pB);
-            int daj = ZnajdzPunktNaKrawedzi(pA, pB, isVisible, trojkat);
-            if (daj != -1)
+            int punkt = ZnajdzPunktNaKrawedzi(pA, pB, isVisible, trojkat);
+            if (punkt != -1)
             {
-                vertices.Add(daj);
+                vertices.Add(punkt);
                 // The half of the cut edge that is kept is chosen by the side of the cone normal
                 // that pA is on.
                 if (Geometry.SameSide(trojkat.Normalna(), pS.VerticesPos(trojkat.P1) - pS.VerticesPos(pA)))
-                    NowaKrawedz(pB, daj, isVisible); // dodaje nową krawędz zgodnie z normalna
+                    NowaKrawedz(pB, punkt, isVisible); // dodaje nową krawędz zgodnie z normalna
                 else
-                    NowaKrawedz(pA, daj, isVisible);
+                    NowaKrawedz(pA, punkt, isVisible);
                 krawedzieUciete.Add(new Krawedz(pA, pB));
             }
             else krawedzieBoczne.Add(new Krawedz(pA, pB));

@@ -14,7 +14,7 @@ namespace Rotplucs
         //fundamenty gry
         private readonly GraphicsDevice _gd;
         private Effect _simpleColorEffect;
-        private Texture2D _crateTexture, _crateGrad, _cratePerm;
+        private Texture2D _noiseTexture, _noiseGrad, _noisePerm;
         private VertexBuffer _verticesBuffer;
         private IndexBuffer _indicesBuffer;
 
@@ -50,16 +50,16 @@ namespace Rotplucs
         public void Load(Noise n, Effect shader)
         {
             _simpleColorEffect = shader;
-            _crateTexture = n.texture;
-            _crateGrad = n.grad;
-            _cratePerm = n.perm;
+            _noiseTexture = n.texture;
+            _noiseGrad = n.grad;
+            _noisePerm = n.perm;
 
 
             // The effect parameter names must match the SimpleColor shader. A missing name makes
             // Parameters[...] null and SetValue throw.
-            _simpleColorEffect.Parameters["tex"].SetValue(_crateTexture);
-            _simpleColorEffect.Parameters["gra"].SetValue(_crateGrad);
-            _simpleColorEffect.Parameters["per"].SetValue(_cratePerm);
+            _simpleColorEffect.Parameters["tex"].SetValue(_noiseTexture);
+            _simpleColorEffect.Parameters["gra"].SetValue(_noiseGrad);
+            _simpleColorEffect.Parameters["per"].SetValue(_noisePerm);
             LoadCube();
         }
 

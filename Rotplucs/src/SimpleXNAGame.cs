@@ -31,7 +31,7 @@ namespace Rotplucs
             // Must be hooked before the device is created, or the first device would present to
             // XNA's own window instead of drawSurface.
             _graphics.PreparingDeviceSettings += new EventHandler<PreparingDeviceSettingsEventArgs>(graphics_PreparingDeviceSettings);
-            System.Windows.Forms.Control.FromHandle(this.Window.Handle).VisibleChanged += new System.EventHandler(this.Game1_VisibleChanged);
+            System.Windows.Forms.Control.FromHandle(this.Window.Handle).VisibleChanged += new System.EventHandler(this.Window_VisibleChanged);
         }
 
         private void graphics_PreparingDeviceSettings(object sender, PreparingDeviceSettingsEventArgs e)
@@ -40,7 +40,7 @@ namespace Rotplucs
             e.GraphicsDeviceInformation.PresentationParameters.DeviceWindowHandle = drawSurface;
         }
 
-        private void Game1_VisibleChanged(object sender, EventArgs e)
+        private void Window_VisibleChanged(object sender, EventArgs e)
         {
             // XNA shows its form when the game starts, so it is hidden again each time it becomes
             // visible, leaving only drawSurface on screen.

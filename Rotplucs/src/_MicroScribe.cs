@@ -145,12 +145,12 @@ public _MicroScribe(IntPtr intPtr){
 
     internal Vector3 GetTipOrientation()
     {
-        Vector3 pos = new Vector3();
+        Vector3 orientation = new Vector3();
 
-        int result = ArmGetTipOrientationUnitVector(ref pos);
+        int result = ArmGetTipOrientationUnitVector(ref orientation);
 
         if (result == ARM_SUCCESS)
-            return new Vector3(pos.X, pos.Y, pos.Z);
+            return new Vector3(orientation.X, orientation.Y, orientation.Z);
         else
         {
             // A failed read gives a zero vector, not a unit vector. Any caller that scales by this
