@@ -21,8 +21,8 @@ namespace Rotplucs
             List<ushort> indices = ps.GetAllIndices();
 
 
-            List<FBX.StringNode> vertLista = new List<StringNode>();
-            List<FBX.StringNode> indicLista = new List<StringNode>();
+            List<StringNode> vertLista = new List<StringNode>();
+            List<StringNode> indicLista = new List<StringNode>();
 
             // Maps a mesh vertex to its 1-based output position. 0 marks a vertex not yet written,
             // so n starts at 1.
@@ -37,10 +37,10 @@ namespace Rotplucs
                 {
                     ischecked[wewn] = n;
                     n++;
-                    VertexPositionNormalTexture pointx = vertices[wewn];
-                    vertLista.Add(new StringNode((double)pointx.Position.X));
-                    vertLista.Add(new StringNode((double)pointx.Position.Y));
-                    vertLista.Add(new StringNode((double)pointx.Position.Z));
+                    VertexPositionNormalTexture vertex = vertices[wewn];
+                    vertLista.Add(new StringNode(vertex.Position.X));
+                    vertLista.Add(new StringNode(vertex.Position.Y));
+                    vertLista.Add(new StringNode(vertex.Position.Z));
                 }
             }
 
@@ -71,11 +71,8 @@ namespace Rotplucs
             Reader reader = new Reader(openPath);
             reader.Open();
 
-            List<StringNode> vertLista = new List<StringNode>();
-            List<StringNode> indicLista = new List<StringNode>();
-
-            vertLista = reader.Objects.Geometry.Vertices.Lista;
-            indicLista = reader.Objects.Geometry.Indices.Lista;
+            List<StringNode> vertLista = reader.Objects.Geometry.Vertices.Lista;
+            List<StringNode> indicLista = reader.Objects.Geometry.Indices.Lista;
 
             // Clearing first keeps the loaded mesh from being appended to the current one.
             ps.Clear();

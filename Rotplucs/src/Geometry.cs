@@ -212,8 +212,7 @@ namespace Rotplucs
         public static Vector3 Rzutowanie(int vertex, Plaszczyzna p)
         {
 
-            Vector3 punktTmp = pS.VerticesPos(vertex);
-            return Rzutowanie(punktTmp, p);
+            return Rzutowanie(pS.VerticesPos(vertex), p);
         }
 
         public static Vector3 Rzutowanie(Vector3 punkt, Plaszczyzna p)

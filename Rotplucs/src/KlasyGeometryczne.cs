@@ -318,7 +318,7 @@ namespace Rotplucs
             // Load must run before Draw. Until then output is null and nothing is drawn.
             if (output != null)
             {
-                _gd.DrawUserIndexedPrimitives(PrimitiveType.LineList, output, 0, 5, indexy, 0, 8);
+                _gd.DrawUserIndexedPrimitives(PrimitiveType.LineList, output, 0, output.Length, indexy, 0, indexy.Length / 2);
             }
         }
     }

@@ -88,8 +88,7 @@ namespace Rotplucs
             //tworzy poligony
             Polygons.AddRange(StartingCube.CreateCubePolygonList());
             //tworzy niewidzialne krawedzie
-            List<Krawedz> inv = StartingCube.DodajInvisible();
-            foreach (var e in inv)
+            foreach (var e in StartingCube.DodajInvisible())
             {
                 InvisibleEdges.Add(e);
             }

@@ -116,14 +116,13 @@ namespace Rotplucs
             // Repeats the first hole vertex to close the loop before going back out.
             obrysDoWykencia.Add(obrysDoWykencia[0]);
 
-            temp = this.obrys;
             // Bridge edge between the two closest vertices, kept apart from the outline list.
-            this.lacznikWewZew = new Krawedz(obrysDoWykencia[0], temp[minZewnatrz]);
+            this.lacznikWewZew = new Krawedz(obrysDoWykencia[0], this.obrys[minZewnatrz]);
             // Doubles the outer vertex so the path leaves and comes back to it around the hole.
-            temp.Insert(minZewnatrz, temp[minZewnatrz]);
-            temp.InsertRange(minZewnatrz + 1, obrysDoWykencia);
+            this.obrys.Insert(minZewnatrz, this.obrys[minZewnatrz]);
+            this.obrys.InsertRange(minZewnatrz + 1, obrysDoWykencia);
 
-            return temp;
+            return this.obrys;
         }
     }
 }

@@ -1,4 +1,3 @@
-using Rotplucs;
 using System;
 using System.Windows.Forms;
 using Microsoft.Xna.Framework.Input;

@@ -44,7 +44,7 @@ namespace Rotplucs
         {
             // XNA shows its form when the game starts, so it is hidden again each time it becomes
             // visible, leaving only drawSurface on screen.
-            if (System.Windows.Forms.Control.FromHandle(this.Window.Handle).Visible == true)
+            if (System.Windows.Forms.Control.FromHandle(this.Window.Handle).Visible)
             {
                 System.Windows.Forms.Control.FromHandle(this.Window.Handle).Visible = false;
             }
@@ -93,7 +93,7 @@ namespace Rotplucs
             // Near plane 1 and far plane 10000; geometry outside that depth range is clipped.
             _projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.PiOver4, GraphicsDevice.Viewport.AspectRatio, 1.0f, 10000.0f);
 
-            MyInput.Load((Window.Handle));
+            MyInput.Load(Window.Handle);
         }
 
         private Vector3 GetLookAt()
@@ -101,7 +101,7 @@ namespace Rotplucs
             Vector3 look = CameraInput.cameraPos;
             // The camera always looks down -Z from its position, so moving cameraPos pans without
             // turning the view.
-            look.Z = look.Z - 5; ;
+            look.Z = look.Z - 5;
             return look;
         }
 

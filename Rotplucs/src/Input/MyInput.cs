@@ -62,7 +62,7 @@ namespace Rotplucs.Input
                 isCofnij = false;
                 return true;
             }
-            return _Keyboard.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Back);
+            return _Keyboard.IsKeyDown(Keys.Back);
         }
         internal static bool IsPowtorzEdycje()
         {
@@ -71,7 +71,7 @@ namespace Rotplucs.Input
                 isPowtorz = false;
                 return true;
             }
-            return _Keyboard.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Enter);
+            return _Keyboard.IsKeyDown(Keys.Enter);
         }
 
         internal static bool IsZapisRzezbe()
@@ -81,7 +81,7 @@ namespace Rotplucs.Input
                 isZapis = false;
                 return true;
             }
-            return _Keyboard.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.Space);
+            return _Keyboard.IsKeyDown(Keys.Space);
         }
         internal static bool IsOdczytRzezbe()
         {
@@ -90,7 +90,7 @@ namespace Rotplucs.Input
                 isOdczyt = false;
                 return true;
             }
-            return _Keyboard.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.O);
+            return _Keyboard.IsKeyDown(Keys.O);
         }
         internal static bool IsResetWidoku()
         {
@@ -101,7 +101,7 @@ namespace Rotplucs.Input
             }
             if (_3Dx != null && _3Dx.Reset) return true;
             if (_CS2 != null && _CS2.Reset) return true;
-            return _Keyboard.IsKeyDown(Microsoft.Xna.Framework.Input.Keys.R);
+            return _Keyboard.IsKeyDown(Keys.R);
         }
         internal static bool IsNewPolyShape()
         {

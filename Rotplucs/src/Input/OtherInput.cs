@@ -45,9 +45,9 @@ namespace Rotplucs.Input
             // from there.
             Camera = pos3d - MyInput.Get3DRot() * 100000;
 
-            if (MyInput.IsCuttingStart()) // po wciœniêciu lewego przycku myszki
+            if (MyInput.IsCuttingStart()) // po wciśnięciu lewego przycisku myszki
             {
-               if(!leftButton) // je¿eli to jest rozpoczêcie 
+               if(!leftButton) // jeżeli to jest rozpoczęcie 
                {
                    firstClick = pos3d;
                    leftButton = true;
@@ -68,7 +68,7 @@ namespace Rotplucs.Input
             }
             else
             {
-                if(leftButton) // je¿eli to jest zakoñczenie 
+                if(leftButton) // jeżeli to jest zakończenie 
                 {
                     secondClick = pos3d;
                     // On release, cut the last piece from the last chained point to the release
