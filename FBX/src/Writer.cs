@@ -18,11 +18,11 @@ namespace FBX
             _nodes = nodes;
         }
 
-        public void Save(string p)
+        public void Save(string path)
         {
             // The writer is closed only on normal completion; an exception from a node leaves the
             // file open.
-            _tw = new StreamWriter(p);
+            _tw = new StreamWriter(path);
             _tw.WriteLine("; FBX 6.1.0 project file");
             foreach (FBXNode container in _nodes)
             {

@@ -28,17 +28,17 @@ namespace Rotplucs
         /// <summary>
         /// Inicjalizacja czcionki i urządzenia graficznego
         /// </summary>
-        public static void Load(SpriteFont fontName,GraphicsDevice graphicsDevice)
+        public static void Load(SpriteFont font,GraphicsDevice graphicsDevice)
         {
-            _font = fontName;
+            _font = font;
             _gd = graphicsDevice;
             _spriteBatch = new SpriteBatch(_gd);
 
         }
-        public static void Load(SpriteFont fontName, Texture2D loadTexture, GraphicsDevice graphicsDevice)
+        public static void Load(SpriteFont font, Texture2D loadTexture, GraphicsDevice graphicsDevice)
         {
             _texture = loadTexture;
-            _font = fontName;
+            _font = font;
             _gd = graphicsDevice;
             _spriteBatch = new SpriteBatch(_gd);
 

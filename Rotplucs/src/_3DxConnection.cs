@@ -62,14 +62,14 @@ namespace Rotplucs
 
         // main function that needs to be called by the implementing application
 
-        // it is assumed that intPtr is the message hWnd for your window
+        // it is assumed that windowHandle is the message hWnd for your window
 
 
 
-        public bool Start3Dx(IntPtr intPtr)
+        public bool Start3Dx(IntPtr windowHandle)
         {
             // create a new instance of the class
-            my3DxMouse = new _3DxMouse._3DxMouse(intPtr);
+            my3DxMouse = new _3DxMouse._3DxMouse(windowHandle);
 
             // if no mouse, then exit. Any other failures will cause an exception
             int numMice = my3DxMouse.EnumerateDevices();
@@ -79,7 +79,7 @@ namespace Rotplucs
                 return false;
 
             // find the hWnd's old wndProc and replace it with the static one that I have defined here
-            prevWndProc = new IntPtr(SetWindowLong(intPtr, GWL_WNDPROC, StaticWndProcDelegate));
+            prevWndProc = new IntPtr(SetWindowLong(windowHandle, GWL_WNDPROC, StaticWndProcDelegate));
             my3DxMouse.MotionEvent += MotionEvent;
             my3DxMouse.ButtonEvent += ButtonEvent;
             return true;

@@ -10,9 +10,9 @@ namespace Rotplucs
     {
         public static _MicroScribe myMicroScribe;
 
-        internal bool StartMS(IntPtr intPtr)
+        internal bool StartMS(IntPtr windowHandle)
         {
-            myMicroScribe = new _MicroScribe(intPtr);
+            myMicroScribe = new _MicroScribe(windowHandle);
 
             if (!myMicroScribe.isConnected)
                 return false;

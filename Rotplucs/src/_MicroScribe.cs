@@ -71,11 +71,11 @@ static extern int ArmGetButtonsState(ref uint buts);
 #region Public Methods and Members 
 public bool isConnected = false;
 
-public _MicroScribe(IntPtr intPtr){
+public _MicroScribe(IntPtr windowHandle){
 
         // A failed ArmStart leaves the driver unstarted, so ArmConnect is skipped and the object
         // stays disconnected.
-        if (ArmStart(intPtr)!=ARM_SUCCESS)
+        if (ArmStart(windowHandle)!=ARM_SUCCESS)
         {
             this.isConnected = false;
         }
